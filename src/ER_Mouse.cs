@@ -19,7 +19,8 @@ public enum CarEvents
 	AreaForMixer,
 	FeederArea,
 	MilkStaion,
-	DairyFactory
+	DairyFactory,
+	Classroom
 }
 public enum CarType
 {
@@ -63,4 +64,25 @@ public enum TraktorInstrumentType
 	PricepContainer,
 	JCB,
 	Mixer
+}
+public enum GameRegime
+{
+	Mission,
+	Free,
+	Classroom
+}
+public enum Agriculture
+{
+	Wheat
+}
+public enum LightStates
+{
+	OFF,
+	NEAR,
+	FAR
+}
+public enum EvacuationState
+{
+	Coupled,
+	Decoupled
 }

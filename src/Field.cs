@@ -319,14 +319,10 @@ public class Field : MonoBehaviour
                 newPos.y = controller.terrain.SampleHeight(go.transform.position) + terrainHeight;
                 go.transform.position = newPos;
 
-                fieldInfo.cells[k, j] = new FieldCellInformation
-                {
-                    agriculture = tempField.cells[k,j].agriculture,
-                    state = tempField.cells[k, j].state,
-                    cellScaleY = tempField.cells[k, j].cellScaleY
-                };
+                fieldInfo.cells[k, j] = tempField.cells[k, j];
 
                 go.GetComponent<FieldCell>().fieldRef = this;
+                go.GetComponent<FieldCell>().cellInfo = fieldInfo.cells[k, j];
                 fieldCells[k, j] = go.GetComponent<FieldCell>();
                 fieldCells[k, j].ChangeStateTo(fieldInfo.cells[k, j].state);
                 Debug.Log(fieldInfo.cells[k, j].cellScaleY);
@@ -381,13 +377,7 @@ public class Field : MonoBehaviour
                 fieldCells[k, j] = go.GetComponent<FieldCell>();
                 fieldCells[k, j].wheatGrass.SetActive(true);
 
-                fieldInfo.cells[k, j] =
-                    new FieldCellInformation
-                    {
-                        agriculture = fieldCells[k, j].cellInfo.agriculture,
-                        state = fieldCells[k, j].cellInfo.state,
-                        cellScaleY = 0
-                    };
+                fieldInfo.cells[k, j] = fieldCells[k, j].cellInfo;
 
             }
         Debug.Log(count_x * count_z);

@@ -73,6 +73,7 @@ public class FieldCell : MonoBehaviour
                     {
                         wheatGrass.transform.localScale = new Vector3(1, 0, 1);
                         fieldRef.CutCells++;
+                        GameManager.instance.fieldsController.Harvested(cellInfo.agriculture, 1);
                         if (PlayerData.GameRegime == GameRegime.Free)
                         {
                             ChangeStateTo(FieldState.PlantGrow);

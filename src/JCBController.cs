@@ -39,6 +39,12 @@ public class JCBController : MonoBehaviour {
 		}
 	}
 
+	void EnableParticles() {
+		foreach (ParticleSystem particles in GetComponentsInChildren<ParticleSystem> ()) {
+			particles.Play ();
+		}
+	}
+
 	void EnableButton() {
 		jcbButton.interactable = true;
 	}

@@ -125,7 +125,7 @@ public class TowController : MonoBehaviour
                         SetUpJoint(joint1);
                         car = towTipLeft.carToEvacuate.GetComponent<CarEvacuation>();
                         car.ChangeState(EvacuationState.Coupled);
-                        CarCoupled(towTipLeft.carToEvacuate.name);
+                        CarCoupled?.Invoke(towTipLeft.carToEvacuate.name);
 
 
                     }

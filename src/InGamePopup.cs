@@ -1,0 +1,26 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary> A floating text at a world position; hides itself, so the pool can hand it out again </summary>
+public class InGamePopup : MonoBehaviour
+{
+    public Text text;
+    public float showTime = 1.5f;
+
+    public void Show(Vector3 position, Color color, string message, int fontSize)
+    {
+        transform.position = position;
+        text.color = color;
+        text.text = message;
+        if (fontSize > 0)
+            text.fontSize = fontSize;
+        StartCoroutine(Hide());
+    }
+
+    IEnumerator Hide()
+    {
+        yield return new WaitForSeconds(showTime);
+        gameObject.SetActive(false);
+    }
+}
