@@ -281,7 +281,8 @@ public static class GameScene
         gm.interactionButtonGO = Btn("InteractionButton", canvas).gameObject;
         gm.interactionSubTextGO = Label("InteractionSubText", canvas, "100").gameObject;
         gm.interactionRepairButtonGO = Btn("InteractionRepairButton", canvas, active: false).gameObject;
-        gm.interactionRepairSubTextGO = Label("InteractionRepairSubText", Obj("RepairSub", canvas, active: false), "100").gameObject;
+        gm.interactionRepairSubTextGO = Label("InteractionRepairSubText", canvas, "100").gameObject;
+        gm.interactionRepairSubTextGO.SetActive(false);
         gm.individualHarvesterGUI = Gui("HarvesterGUI", canvas).transform;
         gm.individualFertilizerGUI = Gui("FertilizerGUI", canvas).transform;
         gm.individualSeederGUI = Gui("SeederGUI", canvas).transform;
