@@ -250,7 +250,7 @@ public static class GameScene
             Task(CarType.Traktor, ItemType.FeedBought, 1, 150),
             Task(CarType.MilkTruck, ItemType.SoldMilk, 1, 250),
             Task(CarType.Traktor, ItemType.Refuel, 1, 100),
-            Task(CarType.Traktor, ItemType.TukToMixer, 2, 300) });
+            Task(CarType.Traktor, ItemType.MixerToField, 1, 300) });
         gm.freeRideTaskController = gm.taskController.gameObject.AddComponent<FreeRideTaskController>();
         gm.freeRideTaskController.tasks.AddRange(new[] {
             Task(CarType.Traktor, ItemType.FeedBought, 1, 100),
