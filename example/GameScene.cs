@@ -194,7 +194,7 @@ public static class GameScene
         {
             CarInteraction interaction = Trigger<CarInteraction>(Obj(station.ToString(), null, place += 20, 100));
             interaction.carStat = station;
-            Obj("Highlight", interaction.gameObject);
+            Obj("Highlight", interaction.gameObject, active: false);
         }
         Trigger<CargoSellPoint>(Obj("SellPoint", null, 0, -100));
         Obj("MilkingMachine", null, 60, 100).AddComponent<MilkStation>();
@@ -226,7 +226,7 @@ public static class GameScene
         }
 
         // Animals, fog, bots
-        var cowPoints = new List<Transform> { Obj("CowPoint1", null, 150, 0).transform, Obj("CowPoint2", null, 150, 30).transform };
+        var cowPoints = new List<Transform> { Obj("CowPoint1", null, 150, 0).transform, Obj("CowPoint2", null, 170, 30).transform };
         foreach (string name in new[] { "Cow1", "Cow2" })
         {
             GameObject cow = Obj(name, null, 140, 0);
@@ -238,7 +238,7 @@ public static class GameScene
         }
         gm.fogOfWar = Obj("Fog").AddComponent<FogOfWar>();
         for (int i = 0; i < 4; i++)
-            gm.fogOfWar.fogPieces.Add(Obj("FogPiece" + i, gm.fogOfWar.gameObject, 40 * i, 0));
+            gm.fogOfWar.fogPieces.Add(Obj("FogPiece" + i, gm.fogOfWar.gameObject, 0, 40 * i));
         gm.botController = Obj("Bots").AddComponent<BotController>();
         for (int i = 1; i <= 2; i++)
             gm.botController.bots.Add(Obj("Bot" + i, gm.botController.gameObject, active: false));

@@ -34,13 +34,7 @@ public class PlayerData
     public static float Fuel
     {
         get { return fuel; }
-        set
-        {
-            fuel = value;
-            PlayerCar car = instance.GetCurrentCar();
-            if (car != null) car.tankVolume = value;
-            if (FuelChanged != null) FuelChanged();
-        }
+        set { fuel = value; Changed(car => car.tankVolume = value, FuelChanged); }
     }
 
     static float durability = 100;
@@ -48,13 +42,14 @@ public class PlayerData
     public static float Durability
     {
         get { return durability; }
-        set
-        {
-            durability = value;
-            PlayerCar car = instance.GetCurrentCar();
-            if (car != null) car.durability = value;
-            if (DurabilityChanged != null) DurabilityChanged();
-        }
+        set { durability = value; Changed(car => car.durability = value, DurabilityChanged); }
+    }
+
+    static void Changed(Action<PlayerCar> keepInCar, Action changed)
+    {
+        PlayerCar car = instance.GetCurrentCar();
+        if (car != null) keepInCar(car);
+        if (changed != null) changed();
     }
 
     public List<PlayerCar> playerCars = Enum.GetValues(typeof(CarType)).Cast<CarType>()

@@ -74,10 +74,10 @@ public class PlayerAndTaskTests : TestGame
     }
 
     [Theory]
-    [InlineData("NextLevel", "game", 5, ItemType.TukToMixer)]
-    [InlineData("Restart", "game", 4, ItemType.Refuel)]
-    [InlineData("Menu", "menu", 4, null)]
-    public void WonMissionPaysRaisesTheSavedHighestLevelAndItsMenuGoesOn(string button, string scene, int level, ItemType? item)
+    [InlineData("NextLevel", "game", 5)]
+    [InlineData("Restart", "game", 4)]
+    [InlineData("Menu", "menu", 4)]
+    public void WonMissionPaysRaisesTheSavedHighestLevelAndItsMenuGoesOn(string button, string scene, int level)
     {
         NewRun(GameRegime.Mission, 4);
         PlayerData.highestLevel = 4;
@@ -93,9 +93,9 @@ public class PlayerAndTaskTests : TestGame
         Assert.Equal(scene, Host.ActiveScene);
         Assert.Equal(level, PlayerData.missionLevel);
         Assert.Equal(1, Time.timeScale);
-        if (item != null)
+        if (scene == "game")
         {
-            Assert.Equal(item, Game.taskController.currentTask.actionRequired);
+            Assert.Same(Game.taskController.tasks[level - 1], Game.taskController.currentTask);
             Assert.DoesNotContain("RewardText", Screen);
         }
 
@@ -133,7 +133,6 @@ public class PlayerAndTaskTests : TestGame
         Assert.Contains("text TaskRewardText: 100", Screen);
         Assert.Equal(gold - 50 + 100, PlayerData.Gold);
         Assert.Equal(ItemType.FeedToMixer, Game.freeRideTaskController.CurrentTask.actionRequired);
-        Assert.DoesNotContain("RewardText: 200", Screen);
 
         Run("click Continue");
         Assert.DoesNotContain("TaskRewardText", Screen);

@@ -14,7 +14,7 @@ public abstract class TestGame
 
     protected TestGame()
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "farm-tests-PlayerPrefs.json");
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "farm-tests-" + Environment.ProcessId + ".json");
         PlayerPrefs.DeleteAll();
     }
 
