@@ -55,6 +55,17 @@ public class PlayerAndTaskTests : TestGame
     }
 
     [Fact]
+    public void EachFieldIsSavedOnceHoweverOftenItIsBuilt()
+    {
+        NewRun(GameRegime.Mission);
+        Run("click Save");
+        NewRun(GameRegime.Mission);
+        Run("click Save");
+        NewRun(GameRegime.Free);
+        Assert.Single(PlayerData.instance.fieldInfos);
+    }
+
+    [Fact]
     public void UpgradeSetsTheFlagAndLoadsTheMenu()
     {
         NewRun(GameRegime.Free);

@@ -8,7 +8,11 @@ public class VehicleAndServiceTests : TestGame
 {
     static Vector3 At(string name) => Find(name).transform.position;
     static float TimeLeft => Get<Timer>("Timer").residualTime;
-    static string Clip(string source) => Get<AudioSource>(source).clip.name;
+    static string Clip(string source)
+    {
+        Assert.True(Get<AudioSource>(source).isPlaying);
+        return Get<AudioSource>(source).clip.name;
+    }
     static GameObject[] Popups => Host.Objects.Where(o => o.activeInHierarchy && o.name == "Popup(Clone)").ToArray();
 
     [Fact]

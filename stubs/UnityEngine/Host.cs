@@ -48,7 +48,6 @@ namespace UnityEngine
             {
                 Time.frameCount++;
                 Time.unscaledDeltaTime = dt;
-                Time.unscaledTime += dt;
                 Time.deltaTime = dt * Time.timeScale;
                 clock += Time.deltaTime;
                 Time.time = (float)clock;
@@ -85,7 +84,7 @@ namespace UnityEngine
 
         public static void Crash(GameObject a, float relativeSpeed) => Send(a, "OnCollisionEnter", new Collision
         {
-            contacts = new[] { new ContactPoint { point = a.transform.position } },
+            contacts = new[] { new ContactPoint() },
             relativeVelocity = new Vector3(0, 0, relativeSpeed)
         });
 
@@ -94,7 +93,7 @@ namespace UnityEngine
             Clear(objects.ToList());
             pending = null;
             ActiveScene = null;
-            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0;
+            Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0;
             Time.frameCount = 0;
             Time.timeScale = 1;
             clock = 0;

@@ -44,10 +44,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class Sprite : Object { public Sprite(string name) { this.name = name; } }
@@ -60,7 +58,7 @@ namespace UnityEngine
         static string path = Path.Combine(Environment.CurrentDirectory, "PlayerPrefs.json");
         static Dictionary<string, string> data;
 
-        public static string FilePath { get => path; set { path = value; data = null; } }
+        public static string FilePath { set { path = value; data = null; } }
 
         static Dictionary<string, string> Data => data ??= File.Exists(path)
             ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path))
@@ -70,18 +68,14 @@ namespace UnityEngine
 
         public static void Save() => File.WriteAllText(path, JsonSerializer.Serialize(Data));
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { Data.Remove(key); Save(); }
         public static void DeleteAll() { Data.Clear(); Save(); }
 
         public static void SetString(string key, string value) => Set(key, value);
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
 
         public static string GetString(string key, string defaultValue = "") =>
             Data.TryGetValue(key, out string v) ? v : defaultValue;
-        public static int GetInt(string key, int defaultValue = 0) =>
+        public static int GetInt(string key, int defaultValue) =>
             int.TryParse(GetString(key, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            float.TryParse(GetString(key, null), NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
     }
 }

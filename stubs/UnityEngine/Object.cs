@@ -139,7 +139,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -178,15 +177,14 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            comps.OfType<T>().Concat(transform.kids.Where(k => includeInactive || k.gameObject.active)
-                .SelectMany(k => k.gameObject.GetComponentsInChildren<T>(includeInactive))).ToArray();
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+        public T[] GetComponentsInChildren<T>() =>
+            comps.OfType<T>().Concat(transform.kids.Where(k => k.gameObject.active)
+                .SelectMany(k => k.gameObject.GetComponentsInChildren<T>())).ToArray();
 
         public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 
-        public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string method, object value, SendMessageOptions options)
         {
             bool any = false;
             foreach (var m in Behaviours())
@@ -198,7 +196,7 @@ namespace UnityEngine
                 var arg = p.Length == 0 ? null : Host.Convert(value, p[0].ParameterType);
                 Host.Invoke(m, mi, p.Length == 0 ? new object[0] : new[] { arg });
             }
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {method} has no receiver!");
+            if (!any) Debug.LogError($"SendMessage {method} has no receiver!");
         }
     }
 }

@@ -3,43 +3,42 @@ namespace UnityEngine
 {
     public struct Bounds
     {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 center;
+        public Bounds(Vector3 center) { this.center = center; }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        public Bounds bounds => new Bounds(transform.position);
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), size);
     }
 
     public class Rigidbody : Component { public bool isKinematic; }
 
-    public struct ContactPoint { public Vector3 point; }
+    public struct ContactPoint { }
 
     public class Collision
     {
-        public ContactPoint[] contacts = new ContactPoint[0];
+        public ContactPoint[] contacts;
         public Vector3 relativeVelocity;
     }
 
     public enum ConfigurableJointMotion { Locked, Limited, Free }
-    public struct JointDrive { public float positionSpring, positionDamper, maximumForce; }
+    public struct JointDrive { public float positionSpring, positionDamper; }
     public struct SoftJointLimit { public float limit; }
 
     public class ConfigurableJoint : Component
     {
         public Rigidbody connectedBody;
         public ConfigurableJointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion;
-        public Vector3 axis = Vector3.right, secondaryAxis = Vector3.up, anchor, connectedAnchor;
-        public bool autoConfigureConnectedAnchor = true, enablePreprocessing = true;
+        public Vector3 axis, secondaryAxis, anchor, connectedAnchor;
+        public bool autoConfigureConnectedAnchor, enablePreprocessing;
         public JointDrive yDrive;
         public SoftJointLimit lowAngularXLimit, highAngularXLimit, angularYLimit, angularZLimit;
     }
@@ -58,7 +57,7 @@ namespace UnityEngine
         }
     }
 
-    public struct RaycastHit { public Vector3 point, normal; public float distance; public Collider collider; }
+    public struct RaycastHit { }
 
     public static class Physics
     {

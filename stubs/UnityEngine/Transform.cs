@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Transform (hierarchy, local and world placement).
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform _parent;
         internal readonly List<Transform> kids = new List<Transform>();
@@ -25,8 +24,6 @@ namespace UnityEngine
             set => localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -37,20 +34,18 @@ namespace UnityEngine
         public void Translate(float x, float y, float z, Transform relativeTo) =>
             position += relativeTo is null ? new Vector3(x, y, z) : relativeTo.rotation * new Vector3(x, y, z);
 
-        public Transform parent { get => _parent; set => SetParent(value); }
+        public Transform parent => _parent;
         public Transform root => _parent is null ? this : _parent.root;
-        public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
-        public IEnumerator GetEnumerator() => kids.ToList().GetEnumerator();
 
-        public void SetParent(Transform p, bool worldPositionStays = true)
+        public void SetParent(Transform p)
         {
             if (ReferenceEquals(p, _parent)) return;
             Vector3 pos = position; Quaternion rot = rotation;
             bool was = gameObject.activeInHierarchy;
             Detach();
             if (!(p is null)) Attach(p);
-            if (worldPositionStays) { position = pos; rotation = rot; }
+            position = pos; rotation = rot;
             gameObject.Switched(was);
         }
         internal void Attach(Transform p) { _parent = p; p.kids.Add(this); }

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners => all.GetOrCreateValue(this);
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
         // Nothing is wired in an editor here.
         public int GetPersistentEventCount() => 0;
@@ -38,13 +37,12 @@ namespace UnityEngine.UI
     public class Text : MonoBehaviour
     {
         public string text = "";
-        public Color color = Color.white;
-        public int fontSize = 14;
+        public Color color;
+        public int fontSize;
     }
 
     public class Image : MonoBehaviour
     {
-        public Sprite sprite, overrideSprite;
-        public Color color = Color.white;
+        public Sprite overrideSprite;
     }
 }
