@@ -66,7 +66,7 @@ public static class GameScene
         return gui;
     }
 
-    static CarView Car(string name, CarType type, float x, GameObject camera = null)
+    static CarView Car(string name, CarType type, float x)
     {
         GameObject go = Obj(name, null, x, 0, "Player");
         go.layer = LayerMask.NameToLayer("Player");

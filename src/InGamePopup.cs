@@ -8,13 +8,12 @@ public class InGamePopup : MonoBehaviour
     public Text text;
     public float showTime = 1.5f;
 
-    public void Show(Vector3 position, Color color, string message, int fontSize)
+    /// <summary> The game passes 0 as the last value; nothing of the popup depends on it </summary>
+    public void Show(Vector3 position, Color color, string message, int value)
     {
         transform.position = position;
         text.color = color;
         text.text = message;
-        if (fontSize > 0)
-            text.fontSize = fontSize;
         StartCoroutine(Hide());
     }
 

@@ -38,7 +38,6 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public Color color;
-        public int fontSize;
     }
 
     public class Image : MonoBehaviour
