@@ -122,6 +122,7 @@ public class GameManager : MonoBehaviour {
 
     //Rci options.
     RCCCarControllerV2 playerRCC;
+    IEnumerator fuelConsumption;
 
     public PlayerCar currentPlayerCarInfo;
 
@@ -248,7 +249,7 @@ public class GameManager : MonoBehaviour {
         PlayerData.FuelChanged -= FuelGUIChange;
         PlayerData.FuelChanged -= CheckForEmptyPetrolTank;
 
-        StopCoroutine(ConsumeFuelAndApplyCarWear());
+        if (fuelConsumption != null) StopCoroutine(fuelConsumption);
 
         playerRCC = instance.playerTransform.GetComponent<RCCCarControllerV2>();
 
@@ -258,7 +259,7 @@ public class GameManager : MonoBehaviour {
         if (PlayerData.MaxFuel == 0)
             PlayerData.MaxFuel = 100;
 
-        StartCoroutine(ConsumeFuelAndApplyCarWear());
+        StartCoroutine(fuelConsumption = ConsumeFuelAndApplyCarWear());
 
         PlayerData.FuelChanged += FuelGUIChange;
 

@@ -56,6 +56,16 @@ public class VehicleAndServiceTests : TestGame
     }
 
     [Fact]
+    public void CarChangesLeaveOneFuelLoop()
+    {
+        NewRun(GameRegime.Free);
+        Run("click ChooseNextCar", "click ChooseNextCar", "click ChooseNextCar", "click ChooseNextCar", "click ChooseNextCar", "click ChooseNextCar");
+        Assert.Equal("Traktor", Game.playerCar.name);
+        Run("drive 1", "wait 50");
+        Assert.Equal(99.9f, PlayerData.Fuel, 0.01f);
+    }
+
+    [Fact]
     public void RescueGoesToTheClosestPointOrToFuelWhenEmptyOrToRepairWhenBroken()
     {
         NewRun(GameRegime.Free);
