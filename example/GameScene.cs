@@ -177,7 +177,7 @@ public static class GameScene
         gm.playerCar = traktor;
         gm.playerTransform = traktor.transform;
         gm.playerMark = Obj("PlayerMark");
-        gm.playerPerson = Obj("PlayerPerson", active: false).transform;
+        gm.playerPerson = Obj("PlayerPerson").transform;
 
         // The field, the stations and the places
         GameObject fieldGo = Obj("Field", null, 100, 0);
@@ -254,7 +254,7 @@ public static class GameScene
         gm.freeRideTaskController = gm.taskController.gameObject.AddComponent<FreeRideTaskController>();
         gm.freeRideTaskController.tasks.AddRange(new[] {
             Task(CarType.Traktor, ItemType.FeedBought, 1, 100),
-            Task(CarType.Traktor, ItemType.FeedToMixer, 1, 120),
+            Task(CarType.Traktor, ItemType.TukToMixer, 1, 120),
             Task(CarType.MilkTruck, ItemType.SoldMilk, 1, 200) });
         gm.pull = Obj("Pool").AddComponent<MonoPull>();
         gm.pull.items.Add(new MonoPull.PullItem { name = "Popup", prefab = popup, count = 2 });

@@ -135,7 +135,7 @@ public class PlayerAndTaskTests : TestGame
     }
 
     [Fact]
-    public void FreeRideTaskDoneShowsItsMenuPaysAndTheNextTaskFollows()
+    public void FreeRideTasksEachShowTheirMenuPayAndTheNextFollows()
     {
         NewRun(GameRegime.Free);
         Run("touch Traktor Shop", "click ShopButton");
@@ -143,11 +143,16 @@ public class PlayerAndTaskTests : TestGame
         Run("click BuyFeed");
         Assert.Contains("text TaskRewardText: 100", Screen);
         Assert.Equal(gold - 50 + 100, PlayerData.Gold);
-        Assert.Equal(ItemType.FeedToMixer, Game.freeRideTaskController.CurrentTask.actionRequired);
-
         Run("click Continue");
         Assert.DoesNotContain("TaskRewardText", Screen);
         Assert.Equal(1, Time.timeScale);
+
+        Run("click CloseShop", "wait 12", "send GameManager ChooseCar Harvester", "touch Header \"cell *\"",
+            "send GameManager ChooseCar Traktor", "click ChooseNextCar", "touch Baler cell_for*", "touch tuk* MixerUploadArea");
+        Assert.Contains("text TaskRewardText: 120", Screen);
+        Run("click Continue", "send GameManager ChooseCar MilkTruck", "wait 10", "touch MilkTruck MilkStaion",
+            "part MilkTruck MilkStaion", "touch MilkTruck DairyFactory");
+        Assert.Contains("text TaskRewardText: 200", Screen);
     }
 
     [Fact]

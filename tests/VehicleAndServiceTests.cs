@@ -225,9 +225,7 @@ public class VehicleAndServiceTests : TestGame
         Run("click Play", "wait 1");
         Assert.True(At("Traktor").z > z);
 
-        Run("send GameManager EnableElementsForPlayerGUI true");
         Assert.DoesNotContain("PlayerMap", Screen);
-        Game.playerPerson.gameObject.SetActive(true);
         Run("send GameManager EnableElementsForPlayerGUI true");
         Assert.Contains("button PlayerMap", Screen);
     }
