@@ -52,7 +52,7 @@ public class VehicleAndServiceTests : TestGame
         PlayerData.Gold = 99;
         PlayerData.Fuel = 70;
         Run("part Traktor Refilling", "touch Traktor Refilling");
-        Assert.Contains("button InteractionButton (disabled)", Screen);
+        Assert.Contains("button InteractionButton: Refill (disabled)", Screen);
     }
 
     [Fact]

@@ -18,6 +18,9 @@ namespace UnityEngine
 
         public bool GetBool(string name) => trueBools.Contains(name);
 
+        // Not Unity's: the host's view of the bools that are true, as a player sees them play.
+        public IEnumerable<string> trueBoolNames => trueBools;
+
         // A changed value starts a new state.
         public void SetBool(string name, bool value)
         {
