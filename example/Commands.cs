@@ -95,7 +95,7 @@ public class Commands
             if (button != null)
                 screen.AppendLine("button " + o.name + Label(o.GetComponentInChildren<Text>()) + (button.interactable ? "" : " (disabled)"));
             else if (text != null && (o.transform.parent == null || o.transform.parent.GetComponent<Button>() == null))
-                screen.AppendLine("text " + o.name + ": " + text.text.Replace("\n", "\\n"));
+                screen.AppendLine("text " + o.name + Label(text));
         }
         return screen.ToString();
     }

@@ -31,9 +31,9 @@ public class StartTests : TestGame
     public void TypedMistakesSayWhatIsWrongAndTheNextCommandRuns()
     {
         NewRun(GameRegime.Free);
-        foreach (string line in new[] { "wait abc", "wait", "touch Traktor", "crash Traktor", "drive", "drive x", "send GameManager ChooseCar Nothing" })
+        foreach (string line in new[] { "wait abc", "wait", "touch Traktor", "crash Traktor", "drive", "send GameManager ChooseCar Nothing" })
             Assert.EndsWith(Commands.Help + "\n", Run(line));
-        Assert.StartsWith("drive: x is not a number", Run("drive x"));
+        Assert.Equal("drive: x is not a number\n" + Commands.Help + "\n", Run("drive x"));
         Run("send GameManager ChooseCar Harvester");
         Assert.Same(Find("Harvester").transform, Game.playerTransform);
 
