@@ -128,7 +128,7 @@ public bool GroundChecking()
         // on the first frame the path is empty.
         GetPos();
         Move();
-        remainingDistance = Vector2.Distance(gameObject.transform.position, wayPoints[nextWayPoint].position);
+        remainingDistance = Vector3.Distance(gameObject.transform.position, wayPoints[nextWayPoint].position);
         if (remainingDistance <= stoppingDistance)
         {
             // Wraps back to the first waypoint after the last; wayPoints must not be empty.

@@ -58,12 +58,13 @@ public class Field : MonoBehaviour
             fieldInfo.cutCells = value;
             if (value == GrownCells)
             {
-                MakeCellForTukMaker();
+                if (value % 10 != 0)
+                    MakeCellForTukMaker();
                 CalculateCurrentState();
                 fieldInfo.cutCells = 0;
                 AdsManager.ShowInterstitial(null);
             }
-            if (GameManager.instance.taskController && value == (GrownCells / 100) * 80)
+            if (GameManager.instance.taskController && value == GrownCells * 80 / 100)
             {
                 EventCounter.instance.Counter++;
                 GameManager.instance.taskController.Harvested++;
@@ -198,7 +199,8 @@ public class Field : MonoBehaviour
 
         fieldCellsLength = fieldCells.GetLength(0) * fieldCells.GetLength(1);
 
-        GrownCells = this.fieldCellsLength;
+        fieldInfo.grownCells = this.fieldCellsLength;
+        CalculateCurrentState();
 
         spriteRenderer = GetComponentInChildren<SpriteRenderer>();
         SetInitialState();
@@ -224,7 +226,7 @@ public class Field : MonoBehaviour
 
     private void CalculateCurrentState()
     {
-        int max = Mathf.Max(CutCells);
+        int max = Mathf.Max(GrownCells, CutCells);
 
 
         if (GrownCells == max)
@@ -329,6 +331,7 @@ public class Field : MonoBehaviour
                 fieldCells[k, j].wheatGrass.transform.localScale =
                     new Vector3(1, fieldInfo.cells[k, j].cellScaleY, 1);
             }
+        fieldInfo = tempField;
 
         if (PlayerData.missionLevel == 1 || PlayerData.GameRegime == GameRegime.Free)
         {
@@ -386,6 +389,7 @@ public class Field : MonoBehaviour
         {
             PlayerData.instance.fieldInfos = new System.Collections.Generic.List<FieldInformation>();
         }
+        PlayerData.instance.fieldInfos.RemoveAll(i => i.fieldName == fieldInfo.fieldName);
         PlayerData.instance.fieldInfos.Add(fieldInfo);
         if (PlayerData.missionLevel == 1 || PlayerData.GameRegime == GameRegime.Free)
         {

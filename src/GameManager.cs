@@ -123,6 +123,7 @@ public class GameManager : MonoBehaviour {
     //Rci options.
     RCCCarControllerV2 playerRCC;
     IEnumerator fuelConsumption;
+    System.Action moneyTextChange;
 
     public PlayerCar currentPlayerCarInfo;
 
@@ -165,7 +166,7 @@ public class GameManager : MonoBehaviour {
 
         moneyText.text = PlayerData.Gold.ToString();
 
-        PlayerData.GoldChanged += () => {
+        PlayerData.GoldChanged += moneyTextChange = () => {
             if (moneyText != null) {
                 moneyText.text = PlayerData.Gold.ToString();
             }
@@ -318,6 +319,11 @@ public class GameManager : MonoBehaviour {
         PlayerData.DurabilityChanged -= CheckIfCarBroken;
     }
 
+    void OnDestroy()
+    {
+        PlayerData.GoldChanged -= moneyTextChange;
+    }
+
     void CheckForEmptyPetrolTank()
     {
 
@@ -433,6 +439,7 @@ public class GameManager : MonoBehaviour {
     public void SetGarage(bool setActive) {
         garageButton.gameObject.SetActive(setActive);
         if (garageButton.onClick.GetPersistentEventCount() < 1) {
+            garageButton.onClick.RemoveAllListeners();
             garageButton.onClick.AddListener(() => {
                 garageMenu.SetActive(true);
                 rccCanvas.SetActive(false);
@@ -454,6 +461,7 @@ public class GameManager : MonoBehaviour {
             Play();
         }
         if (shopButton.onClick.GetPersistentEventCount() < 1) {
+            shopButton.onClick.RemoveAllListeners();
 			shopButton.onClick.AddListener(() => {
                 AdsManager.ShowInterstitial(null);
                 shopMenu.SetActive(true);

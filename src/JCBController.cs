@@ -23,8 +23,8 @@ public class JCBController : MonoBehaviour {
 	}
 
 	void JcbButtonHandler() {
-		// Clicks are ignored until layer 0's normalizedTime reaches the current state's length.
-		if (jcbrAnimator.GetCurrentAnimatorStateInfo (0).length > jcbrAnimator.GetCurrentAnimatorStateInfo (0).normalizedTime) {
+		// Clicks are ignored until layer 0's current state has played once (normalizedTime counts plays).
+		if (1 > jcbrAnimator.GetCurrentAnimatorStateInfo (0).normalizedTime) {
 			return;
 		}
 		jcbrAnimator.SetBool (JCB_ANIM_STATE, !jcbrAnimator.GetBool(JCB_ANIM_STATE));

@@ -94,9 +94,7 @@ public class PlayerData
         {
             gold = Gold, highestLevel = highestLevel, tutorialCompleted = tutorialCompleted,
             tutorialTimberCompleted = tutorialTimberCompleted, tutorialTowCompleted = tutorialTowCompleted,
-            playerCars = playerCars, playerTrailers = playerTrailers,
-            // A field built anew in each scene is listed again: its newest entry is the one its cells keep
-            fieldInfos = fieldInfos == null ? null : fieldInfos.GroupBy(i => i.fieldName).Select(i => i.Last()).ToList()
+            playerCars = playerCars, playerTrailers = playerTrailers, fieldInfos = fieldInfos
         }));
         PlayerPrefs.SetInt("SteeringType", steeringType);
     }

@@ -20,8 +20,6 @@ public class Shop : MonoBehaviour
         });
 
         feedButton.onClick.AddListener(BuyFeed);
-
-        AdsManager.ShowRewarded(GiveReward);
     }
 
     /// <summary>

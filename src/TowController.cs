@@ -60,6 +60,7 @@ public class TowController : MonoBehaviour
     /// </summary>
     public void ClickedAttach() {
         canAttach = true;
+        CancelInvoke("CantBeAttached");
         Invoke("CantBeAttached",1);
     }
 

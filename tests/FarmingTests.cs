@@ -19,12 +19,14 @@ public class FarmingTests : TestGame
     {
         NewRun(GameRegime.Classroom);
         Assert.Equal(FieldState.PlantGrow, Get<FieldCell>("cell 9 9").cellInfo.state);
+        Assert.Equal(TraktorInstrumentType.Harvester, Get<Field>("Field").fieldRequiresInstrument);
         Do("wait 12|" + Harvester);
         Assert.Equal(FieldState.ReadyToCutting, Get<FieldCell>("cell 9 9").cellInfo.state);
         Do("touch Header \"cell *\"");
         Assert.Equal(100, Game.currentPlayerCarInfo.Capacity);
         Assert.Equal(0f, Get<FieldCell>("cell 9 9").wheatGrass.transform.localScale.y);
         Assert.True(Count("cell_for") >= 10);
+        Assert.Equal(TraktorInstrumentType.TukMaker, Get<Field>("Field").fieldRequiresInstrument);
 
         Do("touch Trailer SellPoint");
         Assert.DoesNotContain("SellButton", Screen);

@@ -52,6 +52,13 @@ public class PlayerAndTaskTests : TestGame
             Assert.Equal(FieldState.ReadyToCutting, c.cellInfo.state);
             Assert.True(c.wheatGrass.transform.localScale.y > 0.99f);
         });
+
+        // The field's cut count comes back too: five cells cut before the save and five after make the tenth
+        string[] cut(int from) => Enumerable.Range(from, 5).Select(j => $"touch Header \"cell 0 {j}\"").Prepend("send GameManager ChooseCar Harvester").ToArray();
+        Run(cut(0).Append("click Save").ToArray());
+        NewRun(GameRegime.Free);
+        Run(cut(5));
+        Assert.Single(Host.Objects, o => o.activeInHierarchy && o.name.StartsWith("cell_for"));
     }
 
     [Fact]

@@ -245,9 +245,11 @@ public class VehicleAndServiceTests : TestGame
     {
         NewRun(GameRegime.Free);
         Cow cow = Get<Cow>("Cow1");
+        // Straight along z from CowPoint1: on the ground only z tells the two points apart
+        Find("CowPoint2").transform.position = new Vector3(150, 0, 30);
         cow.state = Cow.State.Walk;
         cow.timethink = 10000;
-        Run("wait 15");
+        Run("wait 13");
         Assert.True(Vector3.Distance(cow.transform.position, At("CowPoint2")) < 3);
         Run("wait 4");
         Assert.True(Vector3.Distance(cow.transform.position, At("CowPoint2")) > 6);

@@ -45,6 +45,7 @@ namespace UnityEngine
             if (Host.Method(GetType(), methodName, 0) == null) Debug.LogError($"Trying to Invoke method: {GetType().Name}.{methodName} couldn't be called.");
             else Host.invokes.Add((this, methodName, Host.clock + time));
         }
+        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.name == methodName);
     }
 
     public class Coroutine
