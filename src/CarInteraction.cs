@@ -27,8 +27,7 @@ public class CarInteraction : MonoBehaviour
 
         if (PlayerData.GameRegime == GameRegime.Classroom)
         {
-            GameObject gameObject = transform.Find("Highlight").gameObject;
-            Transform target = gameObject.transform;
+            GameObject highlight = transform.Find("Highlight").gameObject;
 
             ItemType type = GameManager.instance.taskController.currentTask.actionRequired;
 
@@ -38,110 +37,110 @@ public class CarInteraction : MonoBehaviour
                     
                     if (type == ItemType.Refuel)
                     {
-                        target.gameObject.SetActive(true);
+                        highlight.SetActive(true);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        highlight.SetActive(false);
                     }
                     break;
                 case CarEvents.Repairing:
                     if (type == ItemType.Repaired)
                     {
-                        target.gameObject.SetActive(true);
+                        highlight.SetActive(true);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        highlight.SetActive(false);
                     }
                     break;
                 case CarEvents.Garage:
-                    gameObject.SetActive(false);
+                    highlight.SetActive(false);
                     break;
                 case CarEvents.Shop:
                     if (type == ItemType.FeedBought)
                     {
-                        target.gameObject.SetActive(true);
+                        highlight.SetActive(true);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        highlight.SetActive(false);
                     }
                     break;
                 case CarEvents.AreaForMixer:
                     if (type == ItemType.MixerToField)
                     {
-                        target.gameObject.SetActive(true);
+                        highlight.SetActive(true);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        highlight.SetActive(false);
                     }
                     break;
                 case CarEvents.UnloadingArea:
                     if (type == ItemType.FeedBought)
                     {
-                        target.gameObject.SetActive(true);
+                        highlight.SetActive(true);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        highlight.SetActive(false);
                     }
                     break;
                 case CarEvents.DairyFactory:
                     if (type == ItemType.SoldMilk)
                     {
-                        target.gameObject.SetActive(true);
+                        highlight.SetActive(true);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        highlight.SetActive(false);
                     }
                     break;
                 case CarEvents.FeederArea:
                     if (type == ItemType.MixerToFeeder)
                     {
-                        target.gameObject.SetActive(true);
+                        highlight.SetActive(true);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        highlight.SetActive(false);
                     }
                     break;
                 case CarEvents.MilkStaion:
                     if (type == ItemType.TakeMilk)
                     {
-                        target.gameObject.SetActive(true);
+                        highlight.SetActive(true);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        highlight.SetActive(false);
                     }
                     break;
                 case CarEvents.Home:
                     if (type == ItemType.DeliveredToHomeStore)
                     {
-                        target.gameObject.SetActive(true);
+                        highlight.SetActive(true);
                     }
                     else
                     {
-                        gameObject.SetActive(false);
+                        highlight.SetActive(false);
                     }
                     break;
                 case CarEvents.Train:
-                    gameObject.SetActive(false);
+                    highlight.SetActive(false);
                     break;
 
                 case CarEvents.Bakery:
-                    gameObject.SetActive(false);
+                    highlight.SetActive(false);
                     break;
 
                 case CarEvents.Grainary:
-                    gameObject.SetActive(false);
+                    highlight.SetActive(false);
                     break;
 
                 case CarEvents.CantBuyField:
-                    gameObject.SetActive(false);
+                    highlight.SetActive(false);
                     break;
                 default:
                     break;
@@ -158,7 +157,7 @@ public class CarInteraction : MonoBehaviour
                 || carStat == CarEvents.Repairing
                 || carStat == CarEvents.Grainary)
             {
-                AudioManager.instance.PlayBackgroundClip("industrial_zones", true); ;
+                AudioManager.instance.PlayBackgroundClip("industrial_zones", true);
             }
             if (carStat != CarEvents.Forest 
                 && carStat != CarEvents.Classroom 
