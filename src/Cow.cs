@@ -72,10 +72,9 @@ public class Cow : MonoBehaviour
 		{
 			this.timethink--;
 		}
-        int m = 1;
 		this.isGrounded = this.GroundChecking();
 		this.targetPosition.y = base.transform.position.y;
-        Quaternion targetRotation = Quaternion.LookRotation(((point - transform.position) * m).normalized);
+        Quaternion targetRotation = Quaternion.LookRotation((point - transform.position).normalized);
 
         if (this.state != Cow.State.Idle)
 		{
@@ -138,7 +137,7 @@ public bool GroundChecking()
 
     void Move()
     {
-		bool stat = NavMesh.CalculatePath(gameObject.transform.position, wayPoints[nextWayPoint].position, NavMesh.AllAreas, nmp);
+		NavMesh.CalculatePath(gameObject.transform.position, wayPoints[nextWayPoint].position, NavMesh.AllAreas, nmp);
         for (int i = 0; i < nmp.corners.Length - 1; i++)
         {
             Debug.DrawLine(nmp.corners[i], nmp.corners[i + 1], Color.red);
@@ -153,7 +152,6 @@ public bool GroundChecking()
 		// toward corner 0.
 		while (i < nmp.corners.Length)
         {
-			float dist = Vector3.Distance(nmp.corners[i], nmp.corners[i - 1]);
 			point = Vector3.Lerp(nmp.corners[i], nmp.corners[i - 1], Time.deltaTime * 5);
 			break;
 		}

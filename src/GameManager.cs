@@ -617,8 +617,6 @@ public class GameManager : MonoBehaviour {
             ps.transform.gameObject.SetActive(true);
         }
 
-        UnityEngine.Transform dirtParticles = playerCar.transform.FindChild("DirtParticles");
-
         inDirt = false;
 
         playerTransform = playerCar.transform;

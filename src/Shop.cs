@@ -77,8 +77,6 @@ public class Shop : MonoBehaviour
     {
         if (product == Products.Feed)
         {
-            PlayerTrailer playerTrailer = PlayerData.instance.playerTrailers.FirstOrDefault(i => i.type == TraktorInstrumentType.PricepContainer);
-
             return 50;
         }
 

@@ -57,6 +57,5 @@ namespace UnityEngine
             foreach (var n in path.Split('/')) if ((t = t.kids.FirstOrDefault(k => k.name == n)) is null) return null;
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
     }
 }
