@@ -71,7 +71,7 @@ public class FieldCell : MonoBehaviour
                 case TraktorInstrumentType.Harvester:
                     if (cellInfo.state == FieldState.ReadyToCutting)
                     {
-                        wheatGrass.transform.localScale = new Vector3(1, 0, 1);
+                        wheatGrass.transform.localScale = vector3NoPlants;
                         fieldRef.CutCells++;
                         GameManager.instance.fieldsController.Harvested(cellInfo.agriculture, 1);
                         if (PlayerData.GameRegime == GameRegime.Free)
