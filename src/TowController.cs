@@ -33,7 +33,7 @@ public class TowController : MonoBehaviour
     private float damageTimer;
 
     private Text attachCarText;
-    float cullDownTimer;
+    float coolDownTimer;
 
     private const string ATTACH = "ATTACH";
     private const string DETACH = "DETACH";
@@ -44,7 +44,7 @@ public class TowController : MonoBehaviour
         // cost time.
         damageTimer = 5f;
         // Starting at the 3 s cooldown lets a car be attached right away.
-        cullDownTimer = 3f;
+        coolDownTimer = 3f;
 
         attachCarText = attachCar.GetComponentInChildren<Text>();
         towButton = towObject.GetComponent<RCCUIDashboardButton>();
@@ -75,7 +75,7 @@ public class TowController : MonoBehaviour
     private void Update()
     {
         damageTimer += Time.deltaTime;
-        cullDownTimer += Time.deltaTime;
+        coolDownTimer += Time.deltaTime;
 
         // Drops the coupling when the tow is switched off, when the coupled body is gone, or when
         // the tow is on but no longer marked coupled.
@@ -94,7 +94,7 @@ public class TowController : MonoBehaviour
 
 
             // Restarts the 3 s cooldown so a car cannot be re-attached straight after a release.
-            cullDownTimer = 0f;
+            coolDownTimer = 0f;
 
             rcc.towCoupled = false;
 
@@ -110,7 +110,7 @@ public class TowController : MonoBehaviour
                     attachCarText.text = ATTACH;
                    
                     // Needs the cooldown to have run out and a click within the last second.
-                    if (cullDownTimer > 3f &&canAttach)
+                    if (coolDownTimer > 3f &&canAttach)
                     {
                         // Consumed here so one click couples only once.
                         canAttach = false;
